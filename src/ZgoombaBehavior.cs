@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
@@ -77,9 +78,9 @@ public class ZgoombaBehavior : MonoBehaviour
         }
         imgBattery.fillAmount = (battery)/1000f;
         // With no hidden items this divides by zero; for example, 3 of 4 found gives "75%".
-        string discovered = ((Founds.Count / (iHiddens * 1.0f)) * 100).ToString().Split( new char[] { '.' } )[0] + "%";
+        string discovered = ((Founds.Count / (iHiddens * 1.0f)) * 100).ToString(CultureInfo.InvariantCulture).Split( new char[] { '.' } )[0] + "%";
 
-        string time = Time.timeSinceLevelLoad.ToString().Split(new char[] { '.' })[0] + "\"";
+        string time = Time.timeSinceLevelLoad.ToString(CultureInfo.InvariantCulture).Split(new char[] { '.' })[0] + "\"";
 
         txtDiscovered.text = discovered;
         txtTime.text = time;

@@ -43,6 +43,7 @@ public class GameTests
     public void HeldAxesDriveTheRobotAndDrainTheBattery()
     {
         Rigidbody body = Load("SampleScene", "Zgoomba").GetComponent<Rigidbody>();
+        System.Globalization.CultureInfo.CurrentCulture = new("de");
         axes["Vertical"] = 1;
         axes["Horizontal"] = -0.5f;
         Run(2); // 128 frames
