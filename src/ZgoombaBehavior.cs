@@ -78,9 +78,9 @@ public class ZgoombaBehavior : MonoBehaviour
         }
         imgBattery.fillAmount = (battery)/1000f;
         // With no hidden items this divides by zero; for example, 3 of 4 found gives "75%".
-        string discovered = ((Founds.Count / (iHiddens * 1.0f)) * 100).ToString(CultureInfo.InvariantCulture).Split( new char[] { '.' } )[0] + "%";
+        string discovered = ((Founds.Count / (iHiddens * 1.0f)) * 100).ToString(CultureInfo.InvariantCulture).Split('.')[0] + "%";
 
-        string time = Time.timeSinceLevelLoad.ToString(CultureInfo.InvariantCulture).Split(new char[] { '.' })[0] + "\"";
+        string time = Time.timeSinceLevelLoad.ToString(CultureInfo.InvariantCulture).Split('.')[0] + "\"";
 
         txtDiscovered.text = discovered;
         txtTime.text = time;
